@@ -2,6 +2,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Microcharts;
 using SkiaSharp;
+using Entry = Microcharts.Entry;
 
 namespace ElnoRa.App
 {

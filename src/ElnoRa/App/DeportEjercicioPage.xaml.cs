@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using DTOs.Xamarin;
-using MasterDet;
-using MasterDet.Connectivity;
 using Xamarin.Forms;
 
 namespace ElnoRa.App

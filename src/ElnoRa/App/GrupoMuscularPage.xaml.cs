@@ -6,7 +6,6 @@ using ElnoRa.App.Services;
 using ElnoRa.Modelo;
 using ElnoRa.App.Helpers;
 using Newtonsoft.Json;
-using ElnoRa.App.Views;
 using System;
 
 namespace ElnoRa.App

@@ -20,6 +20,7 @@ namespace ElnoRa.App
 
 			listView.ItemSelected += ListView_ItemSelected;
 			searchGym.TextChanged += SearchGym_TextChanged;
+			searchGym.SearchButtonPressed += SearchGym_SearchButtonPressed;
 
 			// The page is its own binding context so the loading overlay's IsVisible follows the
 			// page's IsBusy.
@@ -126,7 +127,7 @@ namespace ElnoRa.App
 				{
 					// The gym list is always fetched from this shared address, so a gym's address
 					// left over from earlier is not used.
-					BaseService.BASEADDRESS = "https://api.fitnessclubs.example/";
+					BaseService.BASEADDRESS = Settings.ListaGymsSettings;
 					var jsonGyms = await BaseService.GetAsync("v1/gym", "", true);
 					var gyms = JsonConvert.DeserializeObject<List<GymViewModel>>(jsonGyms);
 					this.gyms = gyms;

@@ -31,9 +31,9 @@ namespace ElnoRa.App
             NavigationPage.SetBackButtonTitle(this, string.Empty);
 
             //Si llego un mensaje nuevo repinta el icono de la pagina Chat con uno rojo
-            MessagingCenter.Subscribe<MainPage>(this, "MensajeNuevo", chat =>
+            MessagingCenter.Subscribe<MensajesPage>(this, "MensajeNuevo", chat =>
             {
-                // Runs when a MainPage sends "MensajeNuevo". ToolbarItem_Clicked puts the normal
+                // Runs when MensajesPage sends "MensajeNuevo". ToolbarItem_Clicked puts the normal
                 // icon back.
                 chatToolbarItem.Icon = "nuevo.png";
             });
@@ -178,7 +178,7 @@ namespace ElnoRa.App
                 }
                 var page = (Page)Activator.CreateInstance(item.TargetType);
                 page.Title = item.Title;
-                Detail = new NavigationPage(new NutriPage());
+                Detail = new NavigationPage(new Dietas());
             }
             else if (item.ClassId == "Progreso")
             {

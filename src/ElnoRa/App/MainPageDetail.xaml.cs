@@ -279,7 +279,7 @@ namespace ElnoRa.App
                         }
                         else
                         {
-                            await Navigation.PushAsync(new NutriPage());
+                            await Navigation.PushAsync(new Dietas());
                         }
                     }
                     else if (taped.ClassId == "Progreso")

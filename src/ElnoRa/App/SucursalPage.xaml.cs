@@ -1,6 +1,5 @@
 namespace ElnoRa.App
 {
-    using ElnoRa.Dtos.Norlera;
     using Plugin.Messaging;
     using System;
     using System.Threading.Tasks;

@@ -3,7 +3,6 @@ using SkiaSharp;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zalmero.Speakers.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -17,7 +17,7 @@ using DTOs.Xamarin;
 namespace ElnoRa.App
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class TurnosPage : ContentPage
+    public partial class Turnos1Page : ContentPage
     {
         IList<ActividadData> lista = new List<ActividadData>();
         /// <summary>
@@ -26,15 +26,40 @@ namespace ElnoRa.App
         /// </summary>
         DateTime fechaRef = DateTime.Now;
 
-        public TurnosPage()
+        /// <summary>
+        /// The page last created, which Turno1Page refreshes after a booking or a cancel.
+        /// </summary>
+        public static Turnos1Page myTurnosPage;
+
+        public Turnos1Page()
         {
             InitializeComponent();
+            myTurnosPage = this;
 
             this.gridToolbar.BackgroundColor = Color.FromHex("#333333");
             this.BindingContext = this;
             this.TurnosListView.ItemSelected += TurnosListView_ItemSelected;
 
             NavigationPage.SetBackButtonTitle(this, string.Empty);
+
+            // The strip's recognizers are added once, so each tap moves or loads a single day.
+            var tapAnt = new TapGestureRecognizer();
+            tapAnt.Tapped += TapAnt_Tapped;
+            this.labelAnt.GestureRecognizers.Add(tapAnt);
+
+            var tapDia = new TapGestureRecognizer();
+            tapDia.Tapped += TapDia_Tapped;
+            this.stkLU.GestureRecognizers.Add(tapDia);
+            this.stkMA.GestureRecognizers.Add(tapDia);
+            this.stkMI.GestureRecognizers.Add(tapDia);
+            this.stkJU.GestureRecognizers.Add(tapDia);
+            this.stkVI.GestureRecognizers.Add(tapDia);
+            this.stkSA.GestureRecognizers.Add(tapDia);
+            this.stkDO.GestureRecognizers.Add(tapDia);
+
+            var tapAde = new TapGestureRecognizer();
+            tapAde.Tapped += TapAde_Tapped;
+            this.labelAde.GestureRecognizers.Add(tapAde);
         }
 
         async void TurnosListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
@@ -53,52 +78,34 @@ namespace ElnoRa.App
             // LlenarFechas must run before LlenarToolbar, because the toolbar compares each date
             // label's ClassId with today's date, and those ids are only set here.
             LlenarFechas();
-            LlenarToolbar();
+            LlenarToolbar(DateTime.Now);
         }
 
-        async void LlenarToolbar()
+        public async void LlenarToolbar(DateTime fecha)
         {
-            var tapAnt = new TapGestureRecognizer();
-            tapAnt.Tapped += TapAnt_Tapped;
-            this.labelAnt.GestureRecognizers.Add(tapAnt);
-
-            var tapDia = new TapGestureRecognizer();
-            tapDia.Tapped += TapDia_Tapped;
-            this.stkLU.GestureRecognizers.Add(tapDia);
-            this.stkMA.GestureRecognizers.Add(tapDia);
-            this.stkMI.GestureRecognizers.Add(tapDia);
-            this.stkJU.GestureRecognizers.Add(tapDia);
-            this.stkVI.GestureRecognizers.Add(tapDia);
-            this.stkSA.GestureRecognizers.Add(tapDia);
-            this.stkDO.GestureRecognizers.Add(tapDia);
-
-            // A day is highlighted, and its classes loaded, only when today falls inside the seven
+            // A day is highlighted, and its classes loaded, only when fecha falls inside the seven
             // shown dates. The strip starts at fechaRef, so the LU..DO names are positions in the
             // strip and not fixed weekdays.
-            if (((Label)this.stkLU.Children[1]).ClassId == DateTime.Now.Date.ToString("yyyyMMdd"))
+            if (((Label)this.stkLU.Children[1]).ClassId == fecha.Date.ToString("yyyyMMdd"))
                 MarcarSeleccionado(this.stkLU);
 
-            if (((Label)this.stkMA.Children[1]).ClassId == DateTime.Now.Date.ToString("yyyyMMdd"))
+            if (((Label)this.stkMA.Children[1]).ClassId == fecha.Date.ToString("yyyyMMdd"))
                 MarcarSeleccionado(this.stkMA);
 
-            if (((Label)this.stkMI.Children[1]).ClassId == DateTime.Now.Date.ToString("yyyyMMdd"))
+            if (((Label)this.stkMI.Children[1]).ClassId == fecha.Date.ToString("yyyyMMdd"))
                 MarcarSeleccionado(this.stkMI);
 
-            if (((Label)this.stkJU.Children[1]).ClassId == DateTime.Now.Date.ToString("yyyyMMdd"))
+            if (((Label)this.stkJU.Children[1]).ClassId == fecha.Date.ToString("yyyyMMdd"))
                 MarcarSeleccionado(this.stkJU);
 
-            if (((Label)this.stkVI.Children[1]).ClassId == DateTime.Now.Date.ToString("yyyyMMdd"))
+            if (((Label)this.stkVI.Children[1]).ClassId == fecha.Date.ToString("yyyyMMdd"))
                 MarcarSeleccionado(this.stkVI);
 
-            if (((Label)this.stkSA.Children[1]).ClassId == DateTime.Now.Date.ToString("yyyyMMdd"))
+            if (((Label)this.stkSA.Children[1]).ClassId == fecha.Date.ToString("yyyyMMdd"))
                 MarcarSeleccionado(this.stkSA);
 
-            if (((Label)this.stkDO.Children[1]).ClassId == DateTime.Now.Date.ToString("yyyyMMdd"))
+            if (((Label)this.stkDO.Children[1]).ClassId == fecha.Date.ToString("yyyyMMdd"))
                 MarcarSeleccionado(this.stkDO);
-
-            var tapAde = new TapGestureRecognizer();
-            tapAde.Tapped += TapAde_Tapped;
-            this.labelAde.GestureRecognizers.Add(tapAde);
         }
 
         async void TapAnt_Tapped(object sender, EventArgs e)

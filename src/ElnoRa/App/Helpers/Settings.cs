@@ -68,6 +68,12 @@ namespace ElnoRa.App.Helpers
         const string nombreGymSettingsKey = "nombreGymSettings_key";
         static readonly string nombreGymSettingsDefault = "";
 
+        const string listaGymsSettingsKey = "listaGymsSettings_key";
+        /// <summary>
+        /// The shared address the gym list is fetched from.
+        /// </summary>
+        static readonly string listaGymsSettingsDefault = "https://api.fitnessclubs.example/";
+
 
 
         #endregion
@@ -132,6 +138,12 @@ namespace ElnoRa.App.Helpers
         {
             get => AppSettings.GetValueOrDefault(nombreGymSettingsKey, nombreGymSettingsDefault);
             set => AppSettings.AddOrUpdateValue(nombreGymSettingsKey, value);
+        }
+
+        public static string ListaGymsSettings
+        {
+            get => AppSettings.GetValueOrDefault(listaGymsSettingsKey, listaGymsSettingsDefault);
+            set => AppSettings.AddOrUpdateValue(listaGymsSettingsKey, value);
         }
 
         /// <summary>

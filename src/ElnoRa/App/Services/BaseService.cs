@@ -71,7 +71,7 @@ namespace ElnoRa.App.Services
         /// <summary>
         /// param is appended raw after "?" and must already be an encoded query string.
         /// </summary>
-        public static async Task<string> GetAsync(string methodUri, string param, bool cached = false)
+        public static async Task<string> GetAsync(string methodUri, string param = "", bool cached = false)
         {
             using (var httpClient = new HttpClient())
             {

@@ -1,0 +1,9 @@
+namespace ElnoRa.Modelo
+{
+    /// <summary>
+    /// State of a class in the gym's calendar.
+    /// </summary>
+    public enum EstadoCalendario
+    {
+    }
+}
