@@ -219,7 +219,7 @@ namespace ElnoRa.Host
             {
                 // A new main page replaces the whole screen, modal pages included.
                 mainAnterior = app.MainPage;
-                while (app.MainPage.Navigation.ModalStack.Count > 0)
+                for (var i = app.MainPage.Navigation.ModalStack.Count; i > 0; i--)
                     app.MainPage.Navigation.PopModalAsync(false);
                 cambio = true;
             }
