@@ -5,6 +5,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -516,6 +517,8 @@ namespace ElnoRa.Host
         void Correr()
         {
             SetSynchronizationContext(this);
+            // The phone's number and date formats do not follow the machine the host runs on.
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             foreach (var accion in cola.GetConsumingEnumerable())
             {
                 try { accion(); }
