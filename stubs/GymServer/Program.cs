@@ -28,6 +28,8 @@
 // "yyyyMMdd-0000-0000-0000-NNNNNNNNNNNN" (e.g. 20261214-0000-0000-0000-000000000011 is entry 11 on
 // 14/12/2026); the server reads the class back from the Id alone.
 // Timetable days are letters: L M X J V S D (lunes .. domingo).
+// Tomorrow's 07:00 Spinning (entry 2, one place) is full: Lucía holds it. Entry 13 (Funcional 08:00)
+// may be cancelled no later than 2 days before it, so a booking of it tomorrow cannot be cancelled.
 // Credits: for each plan whose last payment is still current (ProximoVencimiento today or later),
 // each Tipo 1 activity gives CantidadClases minus the member's active bookings of that activity in
 // classes on or after that payment's date.
