@@ -8,7 +8,8 @@
 // | Socio            | NroDocumento | Id                                   | For                                          |
 // |------------------|--------------|--------------------------------------|----------------------------------------------|
 // | Martín Gómez     | 30111222     | c1000000-0000-4000-8000-000000000001 | every module: all modules, "Pack Funcional y  |
-// |                  |              |                                      | Spinning" (Funcional 7, Spinning 3 left),     |
+// |                  |              |                                      | Spinning" (Funcional 7, Spinning 3 left;      |
+// |                  |              |                                      | expires in 20 days -> alert),                 |
 // |                  |              |                                      | "Musculacion Libre" (Tipo 0; expires in 3     |
 // |                  |              |                                      | days -> alert), routines, diets, measures     |
 // |                  |              |                                      | (newest 70 kg / 175 cm), unread message from  |
