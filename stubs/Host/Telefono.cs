@@ -4,7 +4,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics;
+using System.Diagnostics.Tracing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -529,39 +529,31 @@ namespace ElnoRa.Host
     }
 
     /// <summary>
-    /// Counts the app's HTTP requests in flight, so the host knows when the app is idle.
+    /// Counts the app's HTTP requests in flight, answers read included, so the host knows when the
+    /// app is idle.
     /// </summary>
-    class ObservadorHttp : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+    class ObservadorHttp : EventListener
     {
         static ObservadorHttp instancia;
         static int enCurso;
 
         public static int EnCurso => Volatile.Read(ref enCurso);
 
-        public static void Iniciar()
+        public static void Iniciar() => instancia ??= new ObservadorHttp();
+
+        protected override void OnEventSourceCreated(EventSource fuente)
         {
-            if (instancia != null)
-                return;
-            instancia = new ObservadorHttp();
-            DiagnosticListener.AllListeners.Subscribe(instancia);
+            if (fuente.Name == "System.Net.Http")
+                EnableEvents(fuente, EventLevel.Informational);
         }
 
-        public void OnNext(DiagnosticListener escucha)
+        protected override void OnEventWritten(EventWrittenEventArgs evento)
         {
-            if (escucha.Name == "HttpHandlerDiagnosticListener")
-                escucha.Subscribe(this);
-        }
-
-        public void OnNext(KeyValuePair<string, object> evento)
-        {
-            if (evento.Key == "System.Net.Http.HttpRequestOut.Start")
+            if (evento.EventName == "RequestStart")
                 Interlocked.Increment(ref enCurso);
-            else if (evento.Key == "System.Net.Http.HttpRequestOut.Stop")
+            else if (evento.EventName == "RequestStop")
                 Interlocked.Decrement(ref enCurso);
         }
-
-        public void OnCompleted() { }
-        public void OnError(Exception error) { }
     }
 
     class Plataforma : IPlatformServices
