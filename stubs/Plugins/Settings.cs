@@ -24,7 +24,7 @@ namespace Plugin.Settings
         /// The file the values are kept in; a test points it at its own file.
         /// </summary>
         public static string Archivo { get; set; } = Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ElnoRa", "settings.json");
+            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "ElnoRa", "settings.json");
 
         public static ISettings Current { get; } = new ArchivoSettings();
     }
