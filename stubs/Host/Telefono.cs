@@ -16,7 +16,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
-using ElnoRa.App;
 using ElnoRa.App.Helpers;
 using ElnoRa.App.Services;
 using Microcharts.Forms;

@@ -11,12 +11,6 @@ namespace Plugin.Connectivity.Abstractions
     }
 
     public delegate void ConnectivityChangedEventHandler(object sender, ConnectivityChangedEventArgs e);
-
-    public interface IConnectivity
-    {
-        bool IsConnected { get; }
-        event ConnectivityChangedEventHandler ConnectivityChanged;
-    }
 }
 
 namespace Plugin.Connectivity
@@ -26,7 +20,7 @@ namespace Plugin.Connectivity
         public static Conectividad Current { get; } = new Conectividad();
     }
 
-    public class Conectividad : IConnectivity
+    public class Conectividad
     {
         bool? simulado;
 
