@@ -26,8 +26,8 @@ namespace ElnoRa.Tests
             Assert.Contains("[alerta] Rutina de Hipertrofia: Descansar 48 horas", Hacer("tap Ver Observaciones"));
 
             var series = Hacer("tap Sentadilla");
-            Assert.Contains("Serie | 1 | Repeticion | 12 | 40 kg", series);
-            Assert.Contains("Serie | 2 | Repeticion | 10 | 45 kg", series);
+            Assert.Contains("Serie | 1 | Repeticion | 12 | 40 kg | 1", series);
+            Assert.Contains("Serie | 2 | Repeticion | 10 | 45 kg | 1", series);
             var video = Hacer("tap Ver Video");
             Assert.Contains("== Ejercicio Sentadilla ==", video);
             Assert.Contains("Cuádriceps, glúteos", video);
@@ -35,6 +35,8 @@ namespace ElnoRa.Tests
             Assert.Contains("Levantar los talones", video);
             Hacer("back");
             Assert.Contains("PLAN DE ENTRENAMIENTO", Hacer("back"));
+            Hacer("tap LU");
+            Assert.Contains("Serie | 1 | Repeticion | 15 | Moderada", Hacer("tap Curl de biceps"));
         }
 
         [Fact]
@@ -53,7 +55,7 @@ namespace ElnoRa.Tests
         public void SerieCronometrada_MuestraIntervalosYTiempos()
         {
             Assert.Contains("Plancha | Intervalos: 1 | Tiempos: 1'30''", AbrirHipertrofia());
-            Assert.Contains("Intervalo | 1 | Tiempo | 1'30'' | Mantener el abdomen firme", Hacer("tap Plancha"));
+            Assert.Contains("Intervalo | 1 | Tiempo | 1'30'' | 30 | Mantener el abdomen firme", Hacer("tap Plancha"));
         }
 
         [Fact]
