@@ -248,6 +248,12 @@ namespace ElnoRa.Host
 
         void Atras()
         {
+            // As on Android, back dismisses an open action sheet, which then answers null.
+            if (hojaAbierta != null)
+            {
+                Elegir(null);
+                return;
+            }
             var raiz = Raiz();
             if (raiz.SendBackButtonPressed())
                 return;

@@ -42,6 +42,9 @@ namespace ElnoRa.Tests
 
         protected string Hacer(string comando) => Telefono.Ejecutar(comando);
 
+        /// <summary>The gym server goes down, as when the network or the server fails.</summary>
+        protected void ApagarServidor() => servidor.StopAsync().GetAwaiter().GetResult();
+
         /// <summary>
         /// Starts the app, chooses the gym and signs in with user and password.
         /// </summary>

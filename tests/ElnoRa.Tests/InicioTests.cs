@@ -15,9 +15,11 @@ namespace ElnoRa.Tests
             var inicio = Ingresar(Martin);
             // "Tienda" (not selectable) and "Promociones" (not billable) follow "Dietas" in the seed.
             Assert.Contains(string.Join(Environment.NewLine, "[3] Turnos", "[4] Entrenamiento", "[5] Nutricion",
-                "[6] Progreso", "[7] Dietas", "[8] Enciclopedia de Ejercicios"), inicio);
+                "[6] Progreso", "[7] Dietas", "[8] Mis Turnos", "[9] Enciclopedia de Ejercicios"), inicio);
 
             Assert.Contains("Dieta Hipocalórica", Hacer("tap Nutricion"));
+            Hacer("back");
+            Assert.Contains("Mis Reservas", Hacer("tap Mis Turnos"));
         }
 
         [Fact]
@@ -45,11 +47,39 @@ namespace ElnoRa.Tests
             Ingresar(Lucia);
             Assert.Contains("(choose Ir a Encuestas)", Hacer("tap Turnos"));
             Assert.Contains("Enciclopedia de Ejercicios", Hacer("choose Cancelar"));
+            Hacer("tap Turnos");
+            Assert.DoesNotContain("[error]", Hacer("back"));
             Hacer("menu");
+            Hacer("tap Medidas Corporales");
+            Assert.DoesNotContain("[error]", Hacer("back"));
             Assert.Contains("(choose Ir a Encuestas)", Hacer("tap Sucursales"));
             var encuestas = Hacer("choose Ir a Encuestas");
             Assert.Contains("== Mis Encuestas ==", encuestas);
             Assert.Contains("Laura Pérez", encuestas);
+        }
+
+        [Fact]
+        public void SinServidor_LosMosaicosElMenuYElCarnetAvisanSinCerrarLaApp()
+        {
+            Ingresar(Martin);
+            ApagarServidor();
+            var pantallas = Hacer("tap Turnos") + Hacer("menu") + Hacer("tap Mis Turnos") + Hacer("tap carnet.png");
+            Assert.DoesNotContain("[error]", pantallas);
+            Assert.Equal(3, pantallas.Split("[alerta]").Length - 1);
+        }
+
+        [Fact]
+        public void SinServidor_ElMenuDeUnReinicioYLaBusquedaDeGimnasiosAvisanSinCerrarLaApp()
+        {
+            Ingresar(Martin);
+            Encender();
+            ApagarServidor();
+            var inicio = Hacer("tap Zeta Fitness");
+            Assert.DoesNotContain("[error]", inicio);
+            Assert.Equal(2, inicio.Split("[alerta]").Length - 1);
+
+            Assert.Contains("[alerta]", Encender());
+            Assert.DoesNotContain("[error]", Hacer("type SearchBar zeta"));
         }
 
         [Fact]

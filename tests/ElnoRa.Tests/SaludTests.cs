@@ -48,7 +48,7 @@ namespace ElnoRa.Tests
 
             var medida = Hacer("tap " + Dia(-5));
             foreach (var linea in new[] { "Altura: 175 cm", "Cadera: 96 cm", "Cintura: 84 cm", "Cuello: 38 cm", "Peso: 70 kg",
-                "IMC: 22.86", "(Normal)", "Metabolismo Basal: 1,681.50", "Indice Grasa Corporal: 18.13%" })
+                "IMC: 22.86", "(Normal)", "Metabolismo Basal: 1,648.75", "Indice Grasa Corporal: 18.13%" })
                 Assert.Contains(linea, medida);
         }
 

@@ -41,6 +41,14 @@ namespace ElnoRa.Tests
             Hacer("tap 18:00 hs");
             Assert.Contains("Con disponibilidad", Fila(Hacer("tap ANULAR"), "18:00"));
             Assert.Contains("Funcional 7", Hacer("tap Ver Turnos Disponibles"));
+
+            Hacer("tap 18:00 hs");
+            Hacer("tap RESERVAR");
+            Hacer("tap 18:00 hs");
+            ApagarServidor();
+            var sinServidor = Hacer("tap ANULAR");
+            Assert.Contains("[alerta]", sinServidor);
+            Assert.Contains("(ANULAR)", sinServidor);
         }
 
         [Fact]
@@ -106,6 +114,7 @@ namespace ElnoRa.Tests
             var detalle = Hacer("tap 1");
             Assert.Contains("Abono: Pack Funcional y Spinning", detalle);
             Assert.Contains("Pago: " + Fecha(-10), detalle);
+            Assert.Contains("Vencimiento: " + Fecha(20), detalle);
         }
     }
 }

@@ -59,6 +59,7 @@ namespace ElnoRa.Tests
 
             Hacer("type Entry Nos vemos el jueves");
             Hacer("tap Enviar");
+            Assert.Contains("El mensaje está vacío", Hacer("tap Enviar"));
             Hacer("back");
             var otraVez = Hacer("tap Laura Pérez");
             Assert.True(otraVez.IndexOf("Te dejé cargada la rutina nueva") < otraVez.IndexOf("Nos vemos el jueves"), otraVez);
@@ -90,6 +91,9 @@ namespace ElnoRa.Tests
             Assert.Contains("(Image)", sinRed);
             Assert.DoesNotContain("Enciclopedia de Ejercicios", sinRed);
             Assert.Contains("Enciclopedia de Ejercicios", conRed);
+
+            Abrir(() => new NoConnectPage(), true);
+            Assert.Contains("Enciclopedia de Ejercicios", Hacer("tap (Image)"));
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace ElnoRa.App
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class GymListPage : ContentPage
 	{
-		IList<GymViewModel> gyms;
+		IList<GymViewModel> gyms = new List<GymViewModel>();
 
 		public GymListPage(string gymName = "")
 		{

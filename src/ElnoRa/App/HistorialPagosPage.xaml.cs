@@ -15,6 +15,9 @@ namespace ElnoRa.App
     [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class HistorialPagosPage : ContentPage
 	{
+	    // The member's payments carry each one's due date, which the payment list lacks.
+	    ClienteXamDto cliente;
+
 	    public HistorialPagosPage()
 	    {
 	        InitializeComponent();
@@ -49,7 +52,7 @@ namespace ElnoRa.App
                     "id=" + clienteId,
                     false
                 );
-                var cliente = JsonConvert.DeserializeObject<ClienteXamDto>(clienteResponse);
+                cliente = JsonConvert.DeserializeObject<ClienteXamDto>(clienteResponse);
 
 	            var response = await BaseService.GetAsync(
 	                string.Format("api/v1/pago/{0}", cliente.Id),
@@ -87,7 +90,7 @@ namespace ElnoRa.App
                 var sb = new StringBuilder();
                 sb.AppendLine("Abono: " + pago.Abono);
                 sb.AppendLine("Pago: " + pago.FechaPago.ToString("dd/MM/yyyy"));
-                sb.AppendLine("Vencimiento: " + pago.FechaPago.ToString("dd/MM/yyyy"));
+                sb.AppendLine("Vencimiento: " + cliente.Pagos.FirstOrDefault(v => v.Id == pago.Id)?.ProximoVencimiento?.ToString("dd/MM/yyyy"));
                 await DisplayAlert("Detalle de Pago", sb.ToString(), "Aceptar");
             }
 	    }

@@ -132,8 +132,17 @@ namespace ElnoRa.App
                 await DisplayAlert(Title, "Tienes que Abonar la Cuota de tu Gimnasio para Poder Acceder a los Módulos", "Aceptar");
                 return;
             }
-            var respuestaEncuesta = await BaseService.GetAsync("api/v1/cliente/encuesta", "id=" + usuario.Id.ToString(), false);
-            var encuesta = JsonConvert.DeserializeObject<List<EncuestaXamarin>>(respuestaEncuesta);
+            List<EncuestaXamarin> encuesta;
+            try
+            {
+                var respuestaEncuesta = await BaseService.GetAsync("api/v1/cliente/encuesta", "id=" + usuario.Id.ToString(), false);
+                encuesta = JsonConvert.DeserializeObject<List<EncuestaXamarin>>(respuestaEncuesta);
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert(Title, ex.Message, "Aceptar");
+                return;
+            }
             // Any pending survey blocks every section. The method returns without closing the menu
             // or clearing the selection.
             if (encuesta.Any())
@@ -142,9 +151,9 @@ namespace ElnoRa.App
                                               this.Title,
                                               "Tenes Encuestas Sin Responder",
                                               "Cancelar", "Ir a Encuestas");
-                // The action sheet returns the text of the pressed button. Any choice except
-                // "Cancelar" opens the surveys page.
-                if (!menu.Equals("Cancelar"))
+                // The action sheet returns the text of the pressed button, or null when it is
+                // dismissed. Any button except "Cancelar" opens the surveys page.
+                if (menu != null && !menu.Equals("Cancelar"))
                 {
                     await Navigation.PushModalAsync(new EncuestasPage());
                 }

@@ -233,20 +233,29 @@ namespace ElnoRa.App
                 else
                 {
                     //Recupero el Cliente y se fija si tiene encuestas pendientes
-                    var resultEnc = await BaseService.GetAsync("api/v1/cliente/encuesta", "id=" + usuario.Id.ToString());
-                    var encuesta = JsonConvert.DeserializeObject<List<EncuestaXamarin>>(resultEnc);
+                    List<EncuestaXamarin> encuesta;
+                    try
+                    {
+                        var resultEnc = await BaseService.GetAsync("api/v1/cliente/encuesta", "id=" + usuario.Id.ToString());
+                        encuesta = JsonConvert.DeserializeObject<List<EncuestaXamarin>>(resultEnc);
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert(Title, ex.Message, "Aceptar");
+                        return;
+                    }
                     // Pending surveys take priority: while any exist, no tile opens its page.
                     if (encuesta.Any())
                     {
                         var action = await DisplayActionSheet(Title, "Tenes Encuestas Sin Responder", "Cancelar", "Ir a Encuestas");
-                        // The action sheet returns the text of the chosen button, so this compares
-                        // against the cancel text.
-                        if (!action.Equals("Cancelar"))
+                        // The action sheet returns the text of the chosen button, or null when it is
+                        // dismissed, so this compares against the cancel text.
+                        if (action != null && !action.Equals("Cancelar"))
                         {
                             await Navigation.PushModalAsync(new EncuestasPage());
                         }
                     }
-                    else if (taped.ClassId.Contains("Turnos"))
+                    else if (taped.ClassId == "Turnos")
                     {
                         // SingleOrDefault throws if the member has two modules with this name. It
                         // returns null only when the member lacks the module, and then the gym's

@@ -85,7 +85,7 @@ namespace ElnoRa.App
             ListView = listView;
 
             // Not awaited: the constructor returns while the member lookup runs, and the header
-            // fills in later. Exceptions from an async void method are not observed by the caller.
+            // fills in later. LlenarDatos shows its own errors in an alert.
             LlenarDatos();
            
            
@@ -94,39 +94,44 @@ namespace ElnoRa.App
 
         private async void LlenarDatos()
         {
-            
-            string ResultTipoDoc = await BaseService.GetAsync("api/v1/tipodocumento");
-
-            // TipoDocumentoSettings is used as a position in this list, not as an Id, so it
-            // depends on the order the service returns the types in.
-            List < TipoDocumento > tipoDocs = JsonConvert.DeserializeObject<List<TipoDocumento>>(ResultTipoDoc);
-            
-            // The type Id is upper-cased before being sent in the query string.
-            var queryPersona = $"tipoDocumento={tipoDocs[TipoDocumentoSettings].Id.ToString().ToUpper()}&numeroDocumento={NumeroDocumentoSettings}";
-
-            string ResultPersona = await BaseService.GetAsync("api/v1/persona/xamarin", queryPersona);
-
-            PersonaXamDto persona = JsonConvert.DeserializeObject<PersonaXamDto>(ResultPersona);
-
-            // The persona Id is the key for the client lookup.
-            var queryCliente = $"id={persona.Id}";
-
-            string ResultClientes = await BaseService.GetAsync("api/v1/cliente/xamarin", queryCliente);
-
-            ClienteXamDto cliente = JsonConvert.DeserializeObject<ClienteXamDto>(ResultClientes);
-
-            if (!string.IsNullOrWhiteSpace(cliente.Foto))
+            try
             {
-                // Both PNG and JPEG data-URI prefixes are stripped so that only the base64 payload
-                // remains. When no photo is present, the XAML default usuario.png stays.
-                imgAvatar.Source = ImageFromBase64(cliente.Foto.Replace("data:image/png;base64,", "").Replace("data:image/jpeg;base64,", ""));
+                string ResultTipoDoc = await BaseService.GetAsync("api/v1/tipodocumento");
+
+                // TipoDocumentoSettings is used as a position in this list, not as an Id, so it
+                // depends on the order the service returns the types in.
+                List < TipoDocumento > tipoDocs = JsonConvert.DeserializeObject<List<TipoDocumento>>(ResultTipoDoc);
+
+                // The type Id is upper-cased before being sent in the query string.
+                var queryPersona = $"tipoDocumento={tipoDocs[TipoDocumentoSettings].Id.ToString().ToUpper()}&numeroDocumento={NumeroDocumentoSettings}";
+
+                string ResultPersona = await BaseService.GetAsync("api/v1/persona/xamarin", queryPersona);
+
+                PersonaXamDto persona = JsonConvert.DeserializeObject<PersonaXamDto>(ResultPersona);
+
+                // The persona Id is the key for the client lookup.
+                var queryCliente = $"id={persona.Id}";
+
+                string ResultClientes = await BaseService.GetAsync("api/v1/cliente/xamarin", queryCliente);
+
+                ClienteXamDto cliente = JsonConvert.DeserializeObject<ClienteXamDto>(ResultClientes);
+
+                if (!string.IsNullOrWhiteSpace(cliente.Foto))
+                {
+                    // Both PNG and JPEG data-URI prefixes are stripped so that only the base64 payload
+                    // remains. When no photo is present, the XAML default usuario.png stays.
+                    imgAvatar.Source = ImageFromBase64(cliente.Foto.Replace("data:image/png;base64,", "").Replace("data:image/jpeg;base64,", ""));
+                }
+
+                // Stored in settings so the name remains available outside this page.
+                FullNameSettings = cliente.NombreCompleto;
+
+                lblFullName.Text = FullNameSettings;
             }
-
-            // Stored in settings so the name remains available outside this page.
-            FullNameSettings = cliente.NombreCompleto;
-
-            lblFullName.Text = FullNameSettings;
-
+            catch (Exception ex)
+            {
+                await DisplayAlert(Title, ex.Message, "Aceptar");
+            }
         }
     }
 }

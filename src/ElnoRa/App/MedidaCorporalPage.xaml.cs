@@ -55,7 +55,8 @@ namespace ElnoRa.App
             // Whole days over 365 ignores leap days, so the age can be one year high near a
             // birthday.
             var edad = Convert.ToInt32(DateTime.Now.Subtract(cliente.FechaNacimiento).Days / 365);
-            decimal metabolismoBasal = (10 * medida.Peso) + (new decimal(6.5) * medida.Altura) - (5 * edad) - (isMale ? 5 : 161) - Convert.ToDecimal(1);
+            // Mifflin-St Jeor: 10 × kg + 6.25 × cm − 5 × age, plus 5 for a male or minus 161 for a female.
+            decimal metabolismoBasal = (10 * medida.Peso) + (new decimal(6.25) * medida.Altura) - (5 * edad) + (isMale ? 5 : -161);
             lblMB.Text = "Metabolismo Basal: " + metabolismoBasal.ToString("N2");
             // For a male at BMI 22.86, age 30: 27.43 + 6.90 − 10.8 − 5.4 ≈ 18.13%.
             decimal indiceGrasaCorporal = (new decimal(1.20) * imc) + (new decimal(0.23) * edad) - (new decimal(10.8) * (isMale ? 1 : 0)) - (new decimal(5.4));

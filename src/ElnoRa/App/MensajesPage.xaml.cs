@@ -47,11 +47,11 @@ namespace ElnoRa.App
                 }
                 catch (Exception ex)
                 {
-                    var x = ex.Message;
+                    // A message that was not stored is shown as an error, not as a sent bubble.
+                    await DisplayAlert(Title, ex.Message, "Aceptar");
+                    return;
                 }
 
-                // The bubble is appended locally even when the post throws, because the catch
-                // above only reads the message and continues.
                 var modelo = new MensajeModelo
                 {
                     EmailFrom = cliente.NombreCompleto,

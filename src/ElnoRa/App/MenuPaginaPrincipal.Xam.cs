@@ -36,7 +36,7 @@ namespace ElnoRa.App {
 					DependencyService.Get<IOperacionMercadoPago>().EjecutarEnNavegador(Constantes.RutaMiNorleraWeb);
 					break;
 				case "Mi Agenda":
-					await Navigation.PushModalAsync(new MisTurnosPage());
+					await Navigation.PushModalAsync(new MisTurnosPage(true));
 					break;
 				case "Agenda":
 					await Navigation.PushModalAsync(new AgendaPage());

@@ -21,9 +21,9 @@ namespace ElnoRa.App
         }
         void Tap_Tapped(object sender, EventArgs e){
             bool bRes = CrossConnectivity.Current.IsConnected;
-            if (!bRes)
+            if (bRes)
             {
-                Navigation.PopAsync();
+                Navigation.PopModalAsync();
             }
         }
         protected override bool OnBackButtonPressed()

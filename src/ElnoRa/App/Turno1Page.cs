@@ -153,9 +153,10 @@ namespace ElnoRa.App
                 }
                 catch (Exception ex)
                 {
-                    // A failed delete is swallowed here, so the steps below still clear the state,
-                    // refresh the list and close the page as if the cancel had worked.
-                    string error = ex.Message;
+                    // A failed delete is shown and the page stays open, since the booking still
+                    // stands.
+                    await DisplayAlert(Title, ex.Message, "Aceptar");
+                    return;
                 }
                 // The class is marked as not booked before the list is rebuilt.
                 clase.Estado = "";
