@@ -359,7 +359,7 @@ class EstadoGym
 
     // ---- Training, diets, measurements ----
 
-    public object Rutinas(Socio s) => Datos.Rutinas.Where(r => r.ClienteId == s.Id || r.ClienteId == Guid.Empty).Select(r => new
+    public object Rutinas(Socio s) => Datos.Rutinas.Where(r => r.ClienteId == s.Id || (r.ClienteId ?? Guid.Empty) == Guid.Empty).Select(r => new
     {
         r.Id, r.Nombre, FechaDesde = Dia(r.FechaDesdeDias), FechaHasta = Dia(r.FechaHastaDias), r.ClienteId,
         FechaBaja = Dia(r.FechaBajaDias), r.Observaciones,
@@ -453,7 +453,7 @@ record MensajeSemilla(Guid Id, Guid OrigenId, Guid DestinoId, int FechaMinutos, 
 record GrupoMuscular(Guid Id, string Nombre);
 record Ejercicio(Guid Id, string Nombre, string Link, Guid GrupoMuscularId, string? MusculosPrincipales,
     string? MusculosSecundarios, string? MusculosAntagonistas, string? Ejecucion, string? ErroresFrecuentes);
-record Rutina(Guid Id, string Nombre, int FechaDesdeDias, int FechaHastaDias, Guid ClienteId, int? FechaBajaDias,
+record Rutina(Guid Id, string Nombre, int FechaDesdeDias, int FechaHastaDias, Guid? ClienteId, int? FechaBajaDias,
     string Observaciones, List<RutinaEjercicio> Ejercicios);
 record RutinaEjercicio(Guid Id, Guid EjercicioId, string Dias, int Orden, int SuperSerie, List<Serie> Series);
 record Serie(Guid Id, int Series, int Repeticiones, int Tiempo, string? Segundos, string? Intensidad, string? Peso,

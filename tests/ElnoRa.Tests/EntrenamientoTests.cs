@@ -69,6 +69,12 @@ namespace ElnoRa.Tests
             Assert.DoesNotContain("Press militar", plan); // every day but Monday
             Assert.DoesNotContain("LU", plan);
             Assert.Contains("Plan sugerido para todos los socios.", Hacer("tap Ver Observaciones"));
+
+            Hacer("back");
+            Assert.Contains("Plan de Estiramientos | " + System.DateTime.Today.AddDays(-7).ToString("dd/MM/yyyy"), Hacer("show"));
+            var sinSocio = Hacer("tap Plan de Estiramientos");
+            Assert.Contains("Estocadas | Series: 1 | Repeticiones: 10", sinSocio);
+            Assert.DoesNotContain("LU", sinSocio);
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace DTOs.Xamarin
         public DateTime FechaDesde { get; set; }
         public DateTime FechaHasta { get; set; }
         /// <summary>
-        /// The label and flag getters below read ClienteId.Value, so they throw if this is null.
+        /// Null or Guid.Empty: the routine is not assigned to any member.
         /// </summary>
         public Guid? ClienteId { get; set; }
         public DateTime? FechaBaja { get; set; }
@@ -34,7 +34,7 @@ namespace DTOs.Xamarin
         {
             get
             {
-                if (!ClienteId.Value.Equals(Guid.Empty))
+                if (!ClienteId.GetValueOrDefault().Equals(Guid.Empty))
                 {
                     return "Vence el " + FechaHasta.ToString("dd/MM/yyyy");
                 }
@@ -49,7 +49,7 @@ namespace DTOs.Xamarin
         {
             get
             {
-                if (!ClienteId.Value.Equals(Guid.Empty))
+                if (!ClienteId.GetValueOrDefault().Equals(Guid.Empty))
                 {
                     return "Vencio el " + FechaHasta.ToString("dd/MM/yyyy");
                 }
@@ -68,7 +68,7 @@ namespace DTOs.Xamarin
         {
             get
             {
-                return ClienteId.Value.Equals(Guid.Empty) || !(DateTime.Now > FechaHasta);
+                return ClienteId.GetValueOrDefault().Equals(Guid.Empty) || !(DateTime.Now > FechaHasta);
             }
         }
 
@@ -79,7 +79,7 @@ namespace DTOs.Xamarin
         {
             get
             {
-                return !ClienteId.Value.Equals(Guid.Empty) && DateTime.Now > FechaHasta;
+                return !ClienteId.GetValueOrDefault().Equals(Guid.Empty) && DateTime.Now > FechaHasta;
             }
         }
     }

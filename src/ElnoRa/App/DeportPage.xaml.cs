@@ -30,12 +30,12 @@ namespace ElnoRa.App
             this.rutina = rutina;
             // An empty ClienteId hides the weekday selector. The page then shows only Monday's
             // exercises, with no way to pick another day.
-            dayToolbar.IsVisible = ! rutina.ClienteId.Value.Equals(Guid.Empty);
+            dayToolbar.IsVisible = ! rutina.ClienteId.GetValueOrDefault().Equals(Guid.Empty);
 
             // With a client, the toolbar highlight, the tap handlers and the loaded list all start
             // from the device's current weekday. Without a client, the else branch builds the same
             // header and loads Monday.
-            if (!rutina.ClienteId.Value.Equals(Guid.Empty))
+            if (!rutina.ClienteId.GetValueOrDefault().Equals(Guid.Empty))
             {
                 SetearDia();
                 SetearClick();
