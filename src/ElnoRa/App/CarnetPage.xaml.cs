@@ -29,9 +29,10 @@ namespace ElnoRa.App {
 		}
 
 		private async void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e) {
-			// Selection is never cleared here, so tapping the same subscription again raises no
-			// event and shows no alert.
+			// Clearing the selection lets the same subscription be tapped again; the null selection
+			// that this raises does not match the pattern below.
 			if (((ListView)sender).SelectedItem is AbonoCarnet item) {
+				((ListView)sender).SelectedItem = null;
 				var actividades = new StringBuilder();
 				actividades.AppendLine("Actividades");
 				foreach (var actividad in item.Actividades) {

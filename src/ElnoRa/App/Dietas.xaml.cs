@@ -48,9 +48,9 @@ namespace ElnoRa.App
                 listView.IsVisible = listaDietas.Count() > 0;
                 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                await DisplayAlert(Title, ex.Message, "Aceptar");
             }
             finally
             {

@@ -79,13 +79,13 @@ namespace ElnoRa.App
 
                     if (url.Contains("?"))
                     {
-                        // The video id is taken after the last "v=", so "watch?v=abc&t=5" becomes
-                        // "abc&t=5" and is then cut at the last "&" to "abc".
+                        // The video id is taken after the last "v=", so "watch?v=abc&t=5&s=1" becomes
+                        // "abc&t=5&s=1" and is then cut at the first "&" to "abc".
                         strVideoId = strVideoId.Substring(strVideoId.LastIndexOf("v=") + 2);
 
                         if (strVideoId.Contains("&"))
                         {
-                            strVideoId = strVideoId.Substring(0, strVideoId.LastIndexOf("&"));
+                            strVideoId = strVideoId.Substring(0, strVideoId.IndexOf("&"));
                         }
                     }
                     else
@@ -112,10 +112,10 @@ namespace ElnoRa.App
                 }
                 else
                 {
-                    // For embed links, the id is whatever follows the last "embed/", including any
-                    // query string.
+                    // For embed links, the id is what follows the last "embed/", up to any query
+                    // string.
                     String[] parts = url.Split(new[] { "embed/" }, StringSplitOptions.None);
-                    String cod = parts[parts.Length - 1];
+                    String cod = parts[parts.Length - 1].Split('?')[0];
 
                     Int32 intPhotoId = 0;
                     try

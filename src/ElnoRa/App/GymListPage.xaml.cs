@@ -105,11 +105,11 @@ namespace ElnoRa.App
 						Application.Current.MainPage = new MainPage();
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
-				// Any failure leaves the list page showing with no message; finally still clears
-				// IsBusy.
-				return;
+				// Any failure leaves the list page showing, with the error in an alert; finally
+				// still clears IsBusy.
+				await DisplayAlert(Title, ex.Message, "Ok");
 			}
 			finally
 			{

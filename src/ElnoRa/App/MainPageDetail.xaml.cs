@@ -48,9 +48,9 @@ namespace ElnoRa.App
             }
             else
             {
-                // Reconnecting pops whatever modal is on top, which is expected to be the offline
-                // page pushed on disconnect.
-                Navigation.PopModalAsync(true);
+                // Reconnecting pops the offline page pushed on disconnect, and no other modal.
+                if (Navigation.ModalStack.LastOrDefault() is NoConnectPage)
+                    Navigation.PopModalAsync(true);
             }
         }
 

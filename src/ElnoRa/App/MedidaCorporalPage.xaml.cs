@@ -52,9 +52,9 @@ namespace ElnoRa.App
             {
                 lblIGCDesc.Text = "(Obeso)";
             }
-            // Whole days over 365 ignores leap days, so the age can be one year high near a
-            // birthday.
-            var edad = Convert.ToInt32(DateTime.Now.Subtract(cliente.FechaNacimiento).Days / 365);
+            // Age in whole years: one less until this year's birthday has come.
+            var edad = DateTime.Today.Year - cliente.FechaNacimiento.Year;
+            if (cliente.FechaNacimiento.Date > DateTime.Today.AddYears(-edad)) edad--;
             // Mifflin-St Jeor: 10 × kg + 6.25 × cm − 5 × age, plus 5 for a male or minus 161 for a female.
             decimal metabolismoBasal = (10 * medida.Peso) + (new decimal(6.25) * medida.Altura) - (5 * edad) + (isMale ? 5 : -161);
             lblMB.Text = "Metabolismo Basal: " + metabolismoBasal.ToString("N2");

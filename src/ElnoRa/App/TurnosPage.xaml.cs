@@ -234,6 +234,10 @@ namespace ElnoRa.App
 
         async void MarcarSeleccionado(object sender)
         {
+            // A day is already loading (the overlay blocks taps meanwhile), as when Turno1Page
+            // refreshes the list and the page appears again at once; two loads would mix rows.
+            if (this.IsBusy)
+                return;
             try
             {
                 this.IsBusy = true;
@@ -266,8 +270,8 @@ namespace ElnoRa.App
                 // time part, so fechaRef is midnight after any day tap.
                 this.fechaRef = new DateTime(Convert.ToInt32(fecha.ClassId.Substring(0, 4)), Convert.ToInt32(fecha.ClassId.Substring(4, 2)), Convert.ToInt32(fecha.ClassId.Substring(6, 2)));
 
-                // LlenarDatos sets and clears IsBusy on its own, and reports its own errors.
-                LlenarDatos(false);
+                // LlenarDatos reports its own errors; IsBusy stays set until it has finished.
+                await LlenarDatos(false);
             }
             catch (Exception ex)
             {
