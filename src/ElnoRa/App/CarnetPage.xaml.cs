@@ -57,25 +57,25 @@ namespace ElnoRa.App {
 				lblEstado.TextColor = datos.Estado == "Habilitado" ? Color.Green : Color.Red;
 				if (!string.IsNullOrWhiteSpace(datos.Foto))
 					imgAvatar.Source = ImageHelper.ImageFromBase64(datos.Foto.Replace("data:image/png;base64,", string.Empty));
-	            //Abonos
-	            var abonos = new List<AbonoCarnet>();
-	            // Subscriptions with no payment are left off the card entirely, since there is no
-	            // expiry date to show.
-	            foreach (var item in datos.Abonos) {
-	                var ultimoPago = datos.Pagos
-	                    .Where(v => v.AbonoId.Equals(item.Id))
-	                    .OrderByDescending(v => v.FechaPago)
-	                    .FirstOrDefault();
-	                if(ultimoPago != null)
-	                {
-	                    abonos.Add(new AbonoCarnet
-	                    {
-	                        Nombre = item.Nombre + " (+)",
-	                        Vencimiento = "Vence el " + ultimoPago.ProximoVencimiento.Value.ToString("dd/MM/yyyy"),
-	                        VencColor = ultimoPago.ProximoVencimiento.Value > DateTime.Now ? Color.Green : Color.Red,
-	                        Actividades = item.Actividades
-	                    });
-	                }
+				//Abonos
+				var abonos = new List<AbonoCarnet>();
+				// Subscriptions with no payment are left off the card entirely, since there is no
+				// expiry date to show.
+				foreach (var item in datos.Abonos) {
+					var ultimoPago = datos.Pagos
+						.Where(v => v.AbonoId.Equals(item.Id))
+						.OrderByDescending(v => v.FechaPago)
+						.FirstOrDefault();
+					if(ultimoPago != null)
+					{
+						abonos.Add(new AbonoCarnet
+						{
+							Nombre = item.Nombre + " (+)",
+							Vencimiento = "Vence el " + ultimoPago.ProximoVencimiento.Value.ToString("dd/MM/yyyy"),
+							VencColor = ultimoPago.ProximoVencimiento.Value > DateTime.Now ? Color.Green : Color.Red,
+							Actividades = item.Actividades
+						});
+					}
 				}
 				abonosListView.ItemsSource = abonos;
 			}
