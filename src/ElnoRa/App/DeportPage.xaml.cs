@@ -79,7 +79,7 @@ namespace ElnoRa.App
         private void SetearClick()
         {
             var tapRecognizerDia = new TapGestureRecognizer();
-            tapRecognizerDia.Tapped += MyTap_Tapped1;
+            tapRecognizerDia.Tapped += TapDia_Tapped;
             labelLU.GestureRecognizers.Add(tapRecognizerDia);
             labelMA.GestureRecognizers.Add(tapRecognizerDia);
             labelMI.GestureRecognizers.Add(tapRecognizerDia);
@@ -93,7 +93,7 @@ namespace ElnoRa.App
         /// Shared by all seven day labels. The tapped label's text decides which weekday gets
         /// loaded.
         /// </summary>
-        private async void MyTap_Tapped1(object sender, EventArgs e)
+        private async void TapDia_Tapped(object sender, EventArgs e)
         {
             try
             {

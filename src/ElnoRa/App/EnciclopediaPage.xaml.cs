@@ -119,10 +119,10 @@ namespace ElnoRa.App
 
                 // Only exercises with a non-blank Link and the page's muscle group are kept, so
                 // entries without a picture never appear.
-                var _ejercicios = JsonConvert.DeserializeObject<List<Ejercicio>>(await BaseService.GetAsync("api/v1/ejercicio", string.Empty, false)).Where(v => !string.IsNullOrWhiteSpace(v.Link) && v.GrupoMuscularId.Equals(grupoMuscularId)).ToList();
+                var ejercicios = JsonConvert.DeserializeObject<List<Ejercicio>>(await BaseService.GetAsync("api/v1/ejercicio", string.Empty, false)).Where(v => !string.IsNullOrWhiteSpace(v.Link) && v.GrupoMuscularId.Equals(grupoMuscularId)).ToList();
                 var data = new List<EnciclopediaData>();
 
-                foreach (var v in _ejercicios)
+                foreach (var v in ejercicios)
                 {
                     // new Uri throws on a malformed Link; that exercise is skipped and the rest of
                     // the list still loads.

@@ -220,7 +220,7 @@ namespace ElnoRa.App
                 }
                 var page = (Page)Activator.CreateInstance(item.TargetType);
                 page.Title = item.Title;
-                Detail = new NavigationPage(new Turnos1Page());
+                Detail = new NavigationPage(new TurnosPage());
             }
             else
             {

@@ -266,7 +266,7 @@ namespace ElnoRa.App
                         }
                         else
                         {
-                            await Navigation.PushAsync(new Turnos1Page());
+                            await Navigation.PushAsync(new TurnosPage());
                         }
                     }
                     else if (taped.ClassId == "Entrenamiento")

@@ -17,7 +17,7 @@ namespace ElnoRa.App
             var tapGestureRecognizer = new TapGestureRecognizer();
             tapGestureRecognizer.Tapped += Tap_Tapped;
             // The image has no tap event of its own, so a gesture recognizer makes it tappable.
-            ool.GestureRecognizers.Add(tapGestureRecognizer);
+            imgSinConexion.GestureRecognizers.Add(tapGestureRecognizer);
         }
         void Tap_Tapped(object sender, EventArgs e){
             bool bRes = CrossConnectivity.Current.IsConnected;

@@ -8,7 +8,7 @@ namespace ElnoRa.App
 {
     public partial class NoticiaPage : ContentPage
     {
-        public NoticiaPage(NoticiaDto sucursal)
+        public NoticiaPage(NoticiaDto noticia)
         {
             InitializeComponent();
 
@@ -20,7 +20,7 @@ namespace ElnoRa.App
                 await Navigation.PopModalAsync();
             };
 
-            gif.Source = sucursal.CuerpoHtml;
+            gif.Source = noticia.CuerpoHtml;
 
         }
     }

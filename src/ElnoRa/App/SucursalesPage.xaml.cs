@@ -77,7 +77,7 @@ namespace ElnoRa.App
 
 	            // Subscribing here means the handler is added on each load; a second load would
 	            // push the detail page twice per tap.
-	            sucursalesListView.ItemSelected += PagosListView_ItemSelected;
+	            sucursalesListView.ItemSelected += SucursalesListView_ItemSelected;
                 // Clearing first forces the list to rebuild even if the same list instance were
                 // assigned.
                 sucursalesListView.ItemsSource = null;
@@ -93,7 +93,7 @@ namespace ElnoRa.App
 	        }
 	    }
 
-	    private async void PagosListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+	    private async void SucursalesListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
 	    {
 	        var sucursal = e.SelectedItem as SucursalDto;
 	        if (sucursal != null)

@@ -117,7 +117,7 @@ namespace ElnoRa.App
 
                 // This runs after both a successful post and a shown error, so the calling list is
                 // refreshed and the modal is closed either way.
-                Turnos1Page.myTurnosPage.LlenarToolbar(fecha);
+                TurnosPage.myTurnosPage.LlenarToolbar(fecha);
                 await Navigation.PopModalAsync();
             }
             catch (Exception ex)
@@ -160,7 +160,7 @@ namespace ElnoRa.App
                 }
                 // The class is marked as not booked before the list is rebuilt.
                 clase.Estado = "";
-                Turnos1Page.myTurnosPage.LlenarToolbar(fecha);
+                TurnosPage.myTurnosPage.LlenarToolbar(fecha);
                 await Navigation.PopModalAsync();
             }
             catch (Exception ex)

@@ -17,7 +17,7 @@ using DTOs.Xamarin;
 namespace ElnoRa.App
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class Turnos1Page : ContentPage
+    public partial class TurnosPage : ContentPage
     {
         IList<ActividadData> lista = new List<ActividadData>();
         /// <summary>
@@ -29,9 +29,9 @@ namespace ElnoRa.App
         /// <summary>
         /// The page last created, which Turno1Page refreshes after a booking or a cancel.
         /// </summary>
-        public static Turnos1Page myTurnosPage;
+        public static TurnosPage myTurnosPage;
 
-        public Turnos1Page()
+        public TurnosPage()
         {
             InitializeComponent();
             myTurnosPage = this;
