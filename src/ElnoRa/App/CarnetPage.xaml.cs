@@ -49,7 +49,7 @@ namespace ElnoRa.App {
 				// This assumes a logged-in user is stored in the session; with none, reading Id
 				// throws and the catch shows it.
 				var usuario = Session.Get(Constantes.UsuarioActivoKey) as ClienteXamDto;
-				var json = await BaseService.GetAsync($"api/v1/cliente/xamarin", $"id={usuario.Id}", false);
+				var json = await BaseService.GetAsync("api/v1/cliente/xamarin", $"id={usuario.Id}", false);
 				var datos = JsonConvert.DeserializeObject<ClienteXamDto>(json);
 				lblFullName1.Text = datos.NombreCompleto;
 				lblDocumento.Text = $"DNI {datos.NroDocumento}";

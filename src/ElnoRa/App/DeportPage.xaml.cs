@@ -231,7 +231,6 @@ namespace ElnoRa.App
             {
                 if (x.EsSuperSerie)
                 {
-                    var item  = x.EjercicioId.ToString();
                     ((ListView)sender).SelectedItem = null;
                     // The super serie page receives the group number, the routine's full exercise
                     // list and the day last loaded. From these it can pick the group's members for
@@ -240,7 +239,6 @@ namespace ElnoRa.App
                 }
                 else
                 {
-                    var item= x.EjercicioId.ToString();
                     ((ListView)sender).SelectedItem = null;
                     await Navigation.PushModalAsync(new DeportEjercicioPage(x));
                 }             

@@ -96,19 +96,8 @@ namespace ElnoRa.App
                         strVideoId = strVideoId.Substring(strVideoId.LastIndexOf("v/") + 2);
                     }
 
-                    Int32 intPhotoId = 0;
-                    try
-                    {
-                        intPhotoId = Convert.ToInt32(0);
-                    }
-                    catch
-                    {
-                        intPhotoId = 0;
-                    }
-
-                    // Builds the image path from the video id and intPhotoId, which is always 0
-                    // here.
-                    strImageURL = "http://img.youtube.com/vi/" + strVideoId + "/" + intPhotoId + ".jpg";
+                    // Builds the path of the video's first thumbnail from its id.
+                    strImageURL = "http://img.youtube.com/vi/" + strVideoId + "/0.jpg";
                 }
                 else
                 {
@@ -117,17 +106,7 @@ namespace ElnoRa.App
                     String[] parts = url.Split(new[] { "embed/" }, StringSplitOptions.None);
                     String cod = parts[parts.Length - 1].Split('?')[0];
 
-                    Int32 intPhotoId = 0;
-                    try
-                    {
-                        intPhotoId = Convert.ToInt32(0);
-                    }
-                    catch
-                    {
-                        intPhotoId = 0;
-                    }
-
-                    strImageURL = "http://img.youtube.com/vi/" + cod + "/" + intPhotoId + ".jpg";
+                    strImageURL = "http://img.youtube.com/vi/" + cod + "/0.jpg";
                 }
             }
             return strImageURL;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using ElnoRa.App.Helpers;
 using ElnoRa.App.Services;
 using ElnoRa.Modelo;
 using Xamarin.Forms;
@@ -70,7 +69,6 @@ namespace ElnoRa.App
                 // Shows the loading overlay; the finally block hides it again on success or
                 // failure.
                 IsBusy = true;
-                var userkey = Session.Get(Constantes.UsuarioActivoKey);
 
                 var header = new StackLayout
                 {

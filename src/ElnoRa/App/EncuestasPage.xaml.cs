@@ -21,8 +21,6 @@ namespace ElnoRa.App
         {
 
             InitializeComponent();
-            var tapGestureRecognizer = new TapGestureRecognizer();
-            tapGestureRecognizer.Tapped += Tap1_Tapped;
             // The page is its own binding context so the overlay's IsVisible follows the page's
             // IsBusy.
             BindingContext = this;

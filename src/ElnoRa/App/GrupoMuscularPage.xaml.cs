@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ElnoRa.App.Services;
 using ElnoRa.Modelo;
-using ElnoRa.App.Helpers;
 using Newtonsoft.Json;
 using System;
 
@@ -45,7 +44,6 @@ namespace ElnoRa.App
             {
                 // IsBusy shows the full-screen overlay until the finally block runs.
                 this.IsBusy = true;
-                Session.Get(Constantes.UsuarioActivoKey);
 
                 StackLayout stackGS = new StackLayout
                 {

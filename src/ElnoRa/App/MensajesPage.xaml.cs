@@ -43,7 +43,7 @@ namespace ElnoRa.App
 
                     var json = JsonConvert.SerializeObject(mensaje);
 
-                    var response = await BaseService.PostAsync("api/v1/mensaje", json);
+                    await BaseService.PostAsync("api/v1/mensaje", json);
                 }
                 catch (Exception ex)
                 {
@@ -110,8 +110,8 @@ namespace ElnoRa.App
                 // trainer's name.
                 lista = mensajes.Select(v => new MensajeModelo
                 {
-                    EmailFrom = v.Origen == null ? nombreCompleto : ((Persona)v.Origen).NombreCompleto,
-                    EmailTo = v.Destino == null ? nombreCompleto : ((Persona)v.Destino).NombreCompleto,
+                    EmailFrom = v.Origen == null ? nombreCompleto : v.Origen.NombreCompleto,
+                    EmailTo = v.Destino == null ? nombreCompleto : v.Destino.NombreCompleto,
                     Mensaje = v.Texto,
                     Fecha = v.Fecha,
                     BackgroundColor = v.OrigenId.Equals(cliente.Id) ? Color.LightBlue : Color.White,

@@ -20,8 +20,7 @@ namespace ElnoRa.App
             imgSinConexion.GestureRecognizers.Add(tapGestureRecognizer);
         }
         void Tap_Tapped(object sender, EventArgs e){
-            bool bRes = CrossConnectivity.Current.IsConnected;
-            if (bRes)
+            if (CrossConnectivity.Current.IsConnected)
             {
                 Navigation.PopModalAsync();
             }

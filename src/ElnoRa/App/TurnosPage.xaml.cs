@@ -86,25 +86,25 @@ namespace ElnoRa.App
             // A day is highlighted, and its classes loaded, only when fecha falls inside the seven
             // shown dates. The strip starts at fechaRef, so the LU..DO names are positions in the
             // strip and not fixed weekdays.
-            if (((Label)this.stkLU.Children[1]).ClassId == fecha.Date.ToString("yyyyMMdd"))
+            if (this.stkLU.Children[1].ClassId == fecha.Date.ToString("yyyyMMdd"))
                 MarcarSeleccionado(this.stkLU);
 
-            if (((Label)this.stkMA.Children[1]).ClassId == fecha.Date.ToString("yyyyMMdd"))
+            if (this.stkMA.Children[1].ClassId == fecha.Date.ToString("yyyyMMdd"))
                 MarcarSeleccionado(this.stkMA);
 
-            if (((Label)this.stkMI.Children[1]).ClassId == fecha.Date.ToString("yyyyMMdd"))
+            if (this.stkMI.Children[1].ClassId == fecha.Date.ToString("yyyyMMdd"))
                 MarcarSeleccionado(this.stkMI);
 
-            if (((Label)this.stkJU.Children[1]).ClassId == fecha.Date.ToString("yyyyMMdd"))
+            if (this.stkJU.Children[1].ClassId == fecha.Date.ToString("yyyyMMdd"))
                 MarcarSeleccionado(this.stkJU);
 
-            if (((Label)this.stkVI.Children[1]).ClassId == fecha.Date.ToString("yyyyMMdd"))
+            if (this.stkVI.Children[1].ClassId == fecha.Date.ToString("yyyyMMdd"))
                 MarcarSeleccionado(this.stkVI);
 
-            if (((Label)this.stkSA.Children[1]).ClassId == fecha.Date.ToString("yyyyMMdd"))
+            if (this.stkSA.Children[1].ClassId == fecha.Date.ToString("yyyyMMdd"))
                 MarcarSeleccionado(this.stkSA);
 
-            if (((Label)this.stkDO.Children[1]).ClassId == fecha.Date.ToString("yyyyMMdd"))
+            if (this.stkDO.Children[1].ClassId == fecha.Date.ToString("yyyyMMdd"))
                 MarcarSeleccionado(this.stkDO);
         }
 
@@ -492,9 +492,8 @@ namespace ElnoRa.App
                         // reloaded, so the screen shows whatever the server ended up storing.
                         await BaseService.PostAsync("api/v1/reserva", Newtonsoft.Json.JsonConvert.SerializeObject(obj));
                     }
-                    catch (Exception e2)
+                    catch (Exception)
                     {
-                        var error = e2.Message;
                     }
 
                     await LlenarDatos();

@@ -41,7 +41,7 @@ namespace ElnoRa.App.Services
                 {                    
                     httpClient.BaseAddress = new Uri(BASEADDRESS);
 
-                    httpClient.DefaultRequestHeaders.Add("Cache-Control", "no-cache"); ;
+                    httpClient.DefaultRequestHeaders.Add("Cache-Control", "no-cache");
 
                     var content = new StringContent(param, Encoding.UTF8, "application/json");
 
@@ -87,7 +87,7 @@ namespace ElnoRa.App.Services
 
                     // Sends the no-cache header only when cached is false, so caching is opt-in.
                     if (!cached)
-                        httpClient.DefaultRequestHeaders.Add("Cache-Control", "no-cache, no-store, max-age=0, must-revalidate"); ;
+                        httpClient.DefaultRequestHeaders.Add("Cache-Control", "no-cache, no-store, max-age=0, must-revalidate");
 
 
                     response = await httpClient.GetAsync(string.Format("{0}?{1}", methodUri, param));
@@ -119,7 +119,7 @@ namespace ElnoRa.App.Services
                 {
                     httpClient.BaseAddress = new Uri(BASEADDRESS);
 
-                    httpClient.DefaultRequestHeaders.Add("Cache-Control", "no-cache, no-store, max-age=0, must-revalidate"); ;
+                    httpClient.DefaultRequestHeaders.Add("Cache-Control", "no-cache, no-store, max-age=0, must-revalidate");
 
                     var content = new StringContent(param, Encoding.UTF8, "application/json");
 
@@ -146,7 +146,7 @@ namespace ElnoRa.App.Services
                 try
                 {
                     httpClient.BaseAddress = new Uri(BASEADDRESS);
-                    httpClient.DefaultRequestHeaders.Add("Cache-Control", "no-cache, no-store, max-age=0, must-revalidate"); ;
+                    httpClient.DefaultRequestHeaders.Add("Cache-Control", "no-cache, no-store, max-age=0, must-revalidate");
 
                     var response = await httpClient.DeleteAsync(string.Format("{0}?{1}", methodUri, param));
 
@@ -172,7 +172,7 @@ namespace ElnoRa.App.Services
                 try
                 {
                     httpClient.BaseAddress = new Uri(BASEADDRESS);
-                    httpClient.DefaultRequestHeaders.Add("Cache-Control", "no-cache, no-store, max-age=0, must-revalidate"); ;
+                    httpClient.DefaultRequestHeaders.Add("Cache-Control", "no-cache, no-store, max-age=0, must-revalidate");
 
                     MultipartFormDataContent form = new MultipartFormDataContent();
                     ByteArrayContent content = new ByteArrayContent(imagen);
