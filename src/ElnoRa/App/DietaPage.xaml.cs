@@ -14,7 +14,7 @@ namespace ElnoRa.App
         {
             InitializeComponent();
             // The close button is shown only on iOS.
-            VolverButton.IsVisible = (Device.RuntimePlatform.Equals("iOS"));
+            VolverButton.IsVisible = (Device.RuntimePlatform.Equals(Device.iOS));
 
             VolverButton.Clicked += async (sender, e) =>
             {

@@ -46,7 +46,7 @@ namespace ElnoRa.App
 			InitializeComponent ();
 			// The close button shows only for modal pages on iOS, which have no hardware or
 			// navigation back to dismiss them.
-			VolverButton.IsVisible = Device.RuntimePlatform.Equals ("iOS") && modal;
+			VolverButton.IsVisible = Device.RuntimePlatform.Equals (Device.iOS) && modal;
 			VolverButton.Clicked += async (object sender, EventArgs e) => {
 				await Navigation.PopModalAsync();
 			};
@@ -110,7 +110,7 @@ namespace ElnoRa.App
 								HorizontalTextAlignment=TextAlignment.Center,
 								HorizontalOptions=LayoutOptions.Center
 							},
-							new Rectangle(0.5, 0.5, -1, -1),
+							new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize),
 							AbsoluteLayoutFlags.PositionProportional
 						}
 					}

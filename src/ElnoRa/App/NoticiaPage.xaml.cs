@@ -13,7 +13,7 @@ namespace ElnoRa.App
             InitializeComponent();
 
             // iOS has no hardware back button, so only there does the page show its own.
-            VolverButton.IsVisible = Device.RuntimePlatform.Equals("iOS");
+            VolverButton.IsVisible = Device.RuntimePlatform.Equals(Device.iOS);
 
             VolverButton.Clicked += async delegate {
                 // This pops a modal, so the page must be pushed modally.
